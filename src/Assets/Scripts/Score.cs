@@ -102,7 +102,7 @@ public class Score : MonoBehaviour {
     /// </summary>
     void Start () {
         m_iBet = 5;
-        m_iLastWon = PlayerPrefs.GetInt("LastWon", 0);
+        m_iWon = PlayerPrefs.GetInt("won", 0);
         m_iCredits = PlayerPrefs.GetInt("credits", 100);
 
         m_txtBet.text = "Bet: $" + m_iBet;
