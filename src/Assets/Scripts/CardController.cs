@@ -340,7 +340,9 @@ public class CardController : MonoBehaviour {
                         _data++;
                     }
 
-                    deckCards[Random.Range(1, 4)].GetComponent<CardInfo>().updateCardInfo(_temp[_data]);
+                    CardInfo _higher = deckCards[Random.Range(1, 4)].GetComponent<CardInfo>();
+                    _higher.updateCardInfo(_temp[_data]);
+                    _higher.isOpen = false;
 
                     m_eGameState = PLAYSTATE_ENUM.DOUBLEUP_RESULT_CHECK;
                 }break;
