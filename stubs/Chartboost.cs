@@ -6,7 +6,7 @@ namespace Prime31
 	{
 		public static void init(string androidAppId, string androidAppSignature, string iosAppId, string iosAppSignature, bool setting)
 		{
-			System.Console.WriteLine("Chartboost: init " + androidAppId);
+			System.Console.WriteLine("Chartboost: init");
 		}
 
 		public static void cacheInterstitial(string location)
