@@ -201,6 +201,7 @@ public class GameTests : IDisposable
 		Assert.Equal("You win 20$", scene.cardController.s_DoubleUpText.text);
 		Assert.Equal("Credits: $120", scene.score.m_txtCredits.text);
 		Assert.Equal(2, PlayerPrefs.GetInt(Score.UNLOCKED_IMAGES));
+		Assert.Equal("Won: $25", Play().score.m_txtWon.text);
 	}
 
 	[Fact]

@@ -97,7 +97,7 @@ public class CardInfo : MonoBehaviour {
                     CardController.m_Obj.s_DoubleUpText.text = "You win " + won + "$";
                     PlayerPrefs.SetInt(Score.UNLOCKED_IMAGES, PlayerPrefs.GetInt(Score.UNLOCKED_IMAGES, 1) + 1);
                     CardController.m_Obj.m_score.m_iCredits += won;
-                    CardController.m_Obj.m_score.m_iWon = won - CardController.m_Obj.m_score.m_iBet;
+                    CardController.m_Obj.m_score.m_iWon += won - CardController.m_Obj.m_score.m_iBet;
                     CardController.m_Obj.m_score.m_iLastWon *= 2;
 
                 }
