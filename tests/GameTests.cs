@@ -115,6 +115,14 @@ public class GameTests : IDisposable
 			Assert.Equal(Card(scene, i).sprite.name, Image(scene, i));
 		}
 		Assert.Equal("Choose the cards to discard then tap the deck to draw.", scene.cardController.m_txtTaskbar.text);
+		var dealt = new System.Collections.Generic.HashSet<string>();
+		for (int n = 0; n < 300; n++)
+		{
+			scene.cardController.m_eGameState = CardController.PLAYSTATE_ENUM.RND_SHUFFLE;
+			scene.Tap("deck");
+			dealt.UnionWith(Enumerable.Range(0, 5).Select(i => Image(scene, i)));
+		}
+		Assert.Equal(52, dealt.Count);
 	}
 
 	[Fact]

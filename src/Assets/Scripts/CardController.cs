@@ -244,7 +244,7 @@ public class CardController : MonoBehaviour {
                 _temp.AddRange(cards);
                 for(int i = 0; i < 5; i++)
                 {
-                    _rnd = Random.Range(0, _temp.Count - 1);
+                    _rnd = Random.Range(0, _temp.Count);
                     if (_rnd < _temp.Count)
                     {
                         deckCards[i].GetComponent<CardInfo>().updateCardInfo(_temp[_rnd]);
@@ -263,7 +263,7 @@ public class CardController : MonoBehaviour {
                         CardInfo info = deckCards[i].GetComponent<CardInfo>();
                         if (!info.isOpen)
                         {
-                            _rnd = Random.Range(0, _temp.Count - 1);
+                            _rnd = Random.Range(0, _temp.Count);
 
                             deckCards[i].GetComponent<CardInfo>().updateCardInfo(_temp[_rnd]);
                             _temp.RemoveAt(_rnd);
@@ -308,7 +308,7 @@ public class CardController : MonoBehaviour {
                     Sprite tempSpriteHolder = null;
                     for (int i = 0; i < 5; i++)
                     {
-                        _rand = Random.Range(0, _temp.Count - 1);
+                        _rand = Random.Range(0, _temp.Count);
                         if (_rand < _temp.Count)
                         {
                             deckCards[i].GetComponent<CardInfo>().updateCardInfo(_temp[_rand]);
@@ -316,10 +316,10 @@ public class CardController : MonoBehaviour {
                             {
                                 if (_temp[_rand].cardNumber > 10)
                                 {
-                                    _rand = Random.Range(0, _temp.Count - 1);
+                                    _rand = Random.Range(0, _temp.Count);
                                     while (_temp[_rand].cardNumber > 10)
                                     {
-                                        _rand = Random.Range(0, _temp.Count - 1);
+                                        _rand = Random.Range(0, _temp.Count);
                                     }
                                 }
                                 deckCards[i].GetComponent<Image>().sprite = _temp[_rand].sprite;
