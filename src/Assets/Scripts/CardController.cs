@@ -171,9 +171,8 @@ public class CardController : MonoBehaviour {
             var name = images[i].name;
 
             // Split by card type and number
-            var data = new string[] { name.Substring(name.Length - 2, 1), name.Substring(name.Length - 1, 1) };
-            var shape = data[0];
-            name = data[1];
+            var shape = name.Substring(name.Length - 2, 1);
+            name = name.Substring(name.Length - 1, 1);
             CardInfo.Shape _shape = CardInfo.Shape.Club;
             switch (shape)
             {
@@ -239,7 +238,6 @@ public class CardController : MonoBehaviour {
                 m_tabTheDeck.SetActive(false);
                 m_txtTaskbar.text = "Choose the cards to discard then tap the deck to draw.";
                 
-                _rnd = 0;
                 _temp.Clear();
                 _temp.AddRange(cards);
                 for(int i = 0; i < 5; i++)
@@ -272,7 +270,6 @@ public class CardController : MonoBehaviour {
 
                     // add open cards to a list
                     List<CardInfo> _temp2 = new List<CardInfo>();
-                    _temp2.Clear();
                     for (int i = 0; i < 5; i++)
                     {
                         CardInfo info = deckCards[i].GetComponent<CardInfo>();
@@ -301,11 +298,9 @@ public class CardController : MonoBehaviour {
                     m_txtTaskbar.text = "Pick a higher card than the dealer's";
                     int _rand = 0;
                     int _data = 0;
-                    _rand = 0;
                     _temp.Clear();
                     _temp.AddRange(cards);
 
-                    Sprite tempSpriteHolder = null;
                     for (int i = 0; i < 5; i++)
                     {
                         _rand = Random.Range(0, _temp.Count);
@@ -334,7 +329,6 @@ public class CardController : MonoBehaviour {
                         }
                     }
 
-                    _data = 0;
                     while (_temp[_data].cardNumber < 11)
                     {
                         _data++;
@@ -548,7 +542,6 @@ public class CardController : MonoBehaviour {
     bool twoPairs(int[] _bucket, List<CardInfo> cardsx)
     {
         int _dCount = 0;
-        int _tCount = 0;
         for (int i = 0; i < _bucket.Length; i++)
         {
             if (_bucket[i] == 2)

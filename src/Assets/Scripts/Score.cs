@@ -158,8 +158,6 @@ public class Score : MonoBehaviour {
     {
         // Calculates PERCENTAGE_WIN
         string des = string.Empty;
-        string txt = "You won";
-        int amountWon = 0;
 
         PlayerPrefs.SetInt(STATISTIC_NUM.TOTAL_WAGERED.ToString(), (PlayerPrefs.GetInt(STATISTIC_NUM.TOTAL_WAGERED.ToString(), 0) + m_iBet));
 
@@ -174,7 +172,7 @@ public class Score : MonoBehaviour {
             case CardController.PayOut.threeOfKind: { m_iLastWon = m_iBet * 5; m_iWon = m_iWon + (m_iBet * 5); des = "Three of a kind! x5"; } break;
             case CardController.PayOut.twoPair: { m_iLastWon = m_iBet * 3; m_iWon = m_iWon + (m_iBet * 3); des = "Two pair! x3"; } break;
             case CardController.PayOut.twoSimilar: { m_iWon = m_iWon + (m_iBet * 2); m_iLastWon = m_iBet * 2; des = "Jack or above pair! x2"; } break;
-            case CardController.PayOut.Lost: { m_iWon -= m_iBet; m_iLastWon = 0; des = "You lost..."; txt = "Sorry"; } break;
+            case CardController.PayOut.Lost: { m_iWon -= m_iBet; m_iLastWon = 0; des = "You lost..."; } break;
         }
 
         PlayerPrefs.SetInt(string.Empty + payout.ToString(), PlayerPrefs.GetInt(string.Empty + payout.ToString(), 0) + 1);

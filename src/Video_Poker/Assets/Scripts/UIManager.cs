@@ -69,10 +69,9 @@ public class UIManager : MonoBehaviour {
 	public void Swap( GameObject newscren ){
 		PlaySound(UIManager.SoundEnum.CLICK);
 		GameObject currscren = GameObject.FindGameObjectWithTag(current);
-		GameObject newscr = newscren;
 		current = newscren.tag;
 		currscren.SetActive(false);
-		newscr.SetActive(true);
+		newscren.SetActive(true);
 		if(current == "ingame"){
 			updateInGameImage();
 		}else{
