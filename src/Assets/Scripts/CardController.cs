@@ -131,10 +131,6 @@ public class CardController : MonoBehaviour {
     private bool twoSimilar;
 
     /// <summary>
-    /// Temporary card info to be checked for validation.
-    /// </summary>
-    List<CardInfo> tcardsx;
-    /// <summary>
     /// Different card types.
     /// </summary>
     public enum PayOut
@@ -230,7 +226,7 @@ public class CardController : MonoBehaviour {
     public void generateRandomCards()
     {
         UIManager.PlaySound(UIManager.SoundEnum.SHUFFLE);
-        int[] _temp1 = new int[15];
+        int[] _bucket = new int[15];
         int _rnd = 0;
         switch (m_eGameState)
         {
@@ -269,35 +265,35 @@ public class CardController : MonoBehaviour {
                     }
 
                     // add open cards to a list
-                    List<CardInfo> _temp2 = new List<CardInfo>();
+                    List<CardInfo> _openCards = new List<CardInfo>();
                     for (int i = 0; i < 5; i++)
                     {
                         CardInfo info = deckCards[i].GetComponent<CardInfo>();
                         if (info.isOpen)
                         {
-                            _temp2.Add(info);
+                            _openCards.Add(info);
                         }
                     }
 
-                    if (_temp2.Count > 0)
+                    if (_openCards.Count > 0)
                     {
                         // check which type of playable cards
-                        for (int i = 0; i < _temp2.Count; i++)
+                        for (int i = 0; i < _openCards.Count; i++)
                         {
-                            _temp1[_temp2[i].cardNumber]++;
+                            _bucket[_openCards[i].cardNumber]++;
                         }
-                        m_score.calculateScore(validation(_temp1, _temp2));
+                        m_score.calculateScore(validation(_bucket, _openCards));
                     }
                     else
                     {
-                        m_score.calculateScore(validation(_temp1, _temp2));
+                        m_score.calculateScore(validation(_bucket, _openCards));
                     }
                 }break;
             case PLAYSTATE_ENUM.DOUBLE_UP:
                 {
                     m_txtTaskbar.text = "Pick a higher card than the dealer's";
                     int _rand = 0;
-                    int _data = 0;
+                    int _higherIndex = 0;
                     _temp.Clear();
                     _temp.AddRange(cards);
 
@@ -329,13 +325,13 @@ public class CardController : MonoBehaviour {
                         }
                     }
 
-                    while (_temp[_data].cardNumber < 11)
+                    while (_temp[_higherIndex].cardNumber < 11)
                     {
-                        _data++;
+                        _higherIndex++;
                     }
 
                     CardInfo _higher = deckCards[Random.Range(1, 4)].GetComponent<CardInfo>();
-                    _higher.updateCardInfo(_temp[_data]);
+                    _higher.updateCardInfo(_temp[_higherIndex]);
                     _higher.isOpen = false;
 
                     m_eGameState = PLAYSTATE_ENUM.DOUBLEUP_RESULT_CHECK;
@@ -350,13 +346,13 @@ public class CardController : MonoBehaviour {
     /// Checks which type of cards in given cards.
     /// </summary>
     /// <param name="_bucket">Bucket info to check</param>
-    /// <param name="cardsx">List of card info</param>
+    /// <param name="hand">List of card info</param>
     /// <returns>Card type</returns>
-    PayOut validation(int[] _bucket, List<CardInfo> cardsx)
+    PayOut validation(int[] _bucket, List<CardInfo> hand)
     {
-        if (cardsx.Count == 5 && isSet(_bucket[10]) && isSet(_bucket[11]) && isSet(_bucket[12]) && isSet(_bucket[13]) && isSet(_bucket[14]))
+        if (hand.Count == 5 && isSet(_bucket[10]) && isSet(_bucket[11]) && isSet(_bucket[12]) && isSet(_bucket[13]) && isSet(_bucket[14]))
         {
-            if (cardsx[0].shape == cardsx[1].shape && cardsx[0].shape == cardsx[2].shape && cardsx[0].shape == cardsx[3].shape && cardsx[0].shape == cardsx[4].shape)
+            if (hand[0].shape == hand[1].shape && hand[0].shape == hand[2].shape && hand[0].shape == hand[3].shape && hand[0].shape == hand[4].shape)
             {
                 return PayOut.royalFlush;
             }
@@ -365,9 +361,9 @@ public class CardController : MonoBehaviour {
                 return PayOut.straight;
             }
         }
-        else if (cardsx.Count == 5 && isSequence(_bucket, cardsx))
+        else if (hand.Count == 5 && isSequence(_bucket, hand))
         {
-            if (isColoredSequence(cardsx))
+            if (isColoredSequence(hand))
             {
                 return PayOut.straightFlush;
             }
@@ -376,25 +372,25 @@ public class CardController : MonoBehaviour {
                 return PayOut.straight;
             }
         }
-        else if (similarcardsxCount(_bucket, cardsx) == 4)
+        else if (similarCardsCount(_bucket, hand) == 4)
         {
             return PayOut.fourOfKind;
         }
-        else if (cardsx.Count == 5 && fullHouses(_bucket, cardsx))
+        else if (hand.Count == 5 && fullHouses(_bucket, hand))
         {
             return PayOut.fullHouse;
         }
-        else if (cardsx.Count == 5 && isColoredSequence(cardsx))
+        else if (hand.Count == 5 && isColoredSequence(hand))
         {
             return PayOut.flush;
         }
-        else if (cardsx.Count >= 4 && twoPairs(_bucket, cardsx))
+        else if (hand.Count >= 4 && twoPairs(_bucket, hand))
         {
             return PayOut.twoPair;
         }
         else
         {
-            int _count = similarcardsxCount(_bucket, cardsx);
+            int _count = similarCardsCount(_bucket, hand);
             if (_count != 0)
             {
                 switch (_count)
@@ -422,40 +418,37 @@ public class CardController : MonoBehaviour {
     /// Checks if given cards is sequential.
     /// </summary>
     /// <param name="_bucket">Bucket info to check</param>
-    /// <param name="cardsx">List of card info</param>
+    /// <param name="hand">List of card info</param>
     /// <returns>True, if sequential</returns>
-    bool isSequence(int[] _bucket, List<CardInfo> cardsx)
+    bool isSequence(int[] _bucket, List<CardInfo> hand)
     {
-        tcardsx = new List<CardInfo>();
-        tcardsx = cardsx;
-
-        for (int i = 0; i < tcardsx.Count; i++)
+        for (int i = 0; i < hand.Count; i++)
         {
-            if (tcardsx[i].cardNumber == 14)
+            if (hand[i].cardNumber == 14)
             {
-                tcardsx[i].cardNumber = 1;
+                hand[i].cardNumber = 1;
             }
         }
 
         // sorts in ascending format
-        tcardsx.Sort(new sort());
+        hand.Sort(new sort());
 
-        int _prevValue = tcardsx[0].cardNumber;
+        int _prevValue = hand[0].cardNumber;
 
-        for (int i = 1; i < tcardsx.Count; i++)
+        for (int i = 1; i < hand.Count; i++)
         {
-            if (_prevValue + 1 != tcardsx[i].cardNumber)
+            if (_prevValue + 1 != hand[i].cardNumber)
             {
-                for (int j = 0; j < tcardsx.Count; j++)
+                for (int j = 0; j < hand.Count; j++)
                 {
-                    if (tcardsx[j].cardNumber == 1)
+                    if (hand[j].cardNumber == 1)
                     {
-                        tcardsx[j].cardNumber = 14;
+                        hand[j].cardNumber = 14;
                     }
                 }
                 return false;
             }
-            _prevValue = tcardsx[i].cardNumber;
+            _prevValue = hand[i].cardNumber;
         }
         return true;
     }
@@ -463,13 +456,13 @@ public class CardController : MonoBehaviour {
     /// <summary>
     /// Checks if cards is colored sequentially.
     /// </summary>
-    /// <param name="cardsx">List of card info</param>
+    /// <param name="hand">List of card info</param>
     /// <returns>True, if sequence.</returns>
-    bool isColoredSequence(List<CardInfo> cardsx)
+    bool isColoredSequence(List<CardInfo> hand)
     {
         for (int i = 0; i < 5; i++)
         {
-            if (cardsx[i].shape != cardsx[0].shape)
+            if (hand[i].shape != hand[0].shape)
             {
                 return false;
             }
@@ -481,22 +474,22 @@ public class CardController : MonoBehaviour {
     /// Counts the largest group of same-numbered cards; pairs count only for jack or higher.
     /// </summary>
     /// <param name="_bucket">Bucket info to be checked</param>
-    /// <param name="cardsx">List of card info</param>
+    /// <param name="hand">List of card info</param>
     /// <returns>4, 3 or 2 for the largest group found, otherwise 0.</returns>
-    int similarcardsxCount(int[] _bucket, List<CardInfo> cardsx)
+    int similarCardsCount(int[] _bucket, List<CardInfo> hand)
     {
         int _count = 0;
-        for (int i = 0; i < cardsx.Count; i++)
+        for (int i = 0; i < hand.Count; i++)
         {
-            if (_bucket[cardsx[i].cardNumber] == 4)
+            if (_bucket[hand[i].cardNumber] == 4)
             {
                 _count = 4;
             }
-            else if (_bucket[cardsx[i].cardNumber] == 3 && _count < 4)
+            else if (_bucket[hand[i].cardNumber] == 3 && _count < 4)
             {
                 _count = 3;
             }
-            else if (_bucket[cardsx[i].cardNumber] == 2 && _count < 3 && cardsx[i].cardNumber > 10)
+            else if (_bucket[hand[i].cardNumber] == 2 && _count < 3 && hand[i].cardNumber > 10)
             {
                 _count = 2;
             }
@@ -513,19 +506,19 @@ public class CardController : MonoBehaviour {
     /// Checks if cards are in full house.
     /// </summary>
     /// <param name="_bucket">Bucket index to be checked</param>
-    /// <param name="cardsx">List of card info</param>
+    /// <param name="hand">List of card info</param>
     /// <returns>True, if full house</returns>
-    bool fullHouses(int[] _bucket, List<CardInfo> cardsx)
+    bool fullHouses(int[] _bucket, List<CardInfo> hand)
     {
         int _countTriples = 0;
         int _countDuples = 0;
-        for (int i = 0; i < cardsx.Count; i++)
+        for (int i = 0; i < hand.Count; i++)
         {
-            if (_bucket[cardsx[i].cardNumber] == 3)
+            if (_bucket[hand[i].cardNumber] == 3)
             {
                 _countTriples = 3;
             }
-            else if (_bucket[cardsx[i].cardNumber] == 2)
+            else if (_bucket[hand[i].cardNumber] == 2)
             {
                 _countDuples = 2;
             }
@@ -537,9 +530,9 @@ public class CardController : MonoBehaviour {
     /// Checks if cards are in two pair.
     /// </summary>
     /// <param name="_bucket">Bucket index to be checked</param>
-    /// <param name="cardsx">List of card info</param>
+    /// <param name="hand">List of card info</param>
     /// <returns>True, if two pair</returns>
-    bool twoPairs(int[] _bucket, List<CardInfo> cardsx)
+    bool twoPairs(int[] _bucket, List<CardInfo> hand)
     {
         int _dCount = 0;
         for (int i = 0; i < _bucket.Length; i++)
